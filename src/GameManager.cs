@@ -227,8 +227,6 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void FinishGame()
     {
-        levelManager.SetPlaying(false);
-
         DataManager data = DataManager.instance;
         data.UpdateData(score, coins, numEnemies, numBlocks);
         data.UpdateMoreData(accEnemies, items, extraItems, fireVsFire, shieldBlows);
