@@ -13,7 +13,6 @@ public class DestructibleObject : MonoBehaviour
     private ParticleSystem explosion;
     private int points;
     private int hits;
-    private bool destroyed;
 
     private GameManager gameManager;
     private ItemFactory itemFactory;
@@ -34,13 +33,13 @@ public class DestructibleObject : MonoBehaviour
     public void Init()
     {
         hits = 0;
-        destroyed = false;
     }
 
     public bool HitTaken()
     {
-        // A stopped bullet lingers, so hits can come after the destruction.
-        if (destroyed) return false;
+        // A stopped bullet lingers, so hits can come after the destruction, when it is back in the
+        // pool.
+        if (!gameObject.activeSelf) return false;
 
         EnemyController enemy = GetComponent<EnemyController>();
         if (enemy != null && enemy.ShieldHit()) return false;
@@ -52,7 +51,6 @@ public class DestructibleObject : MonoBehaviour
             return false;
         }
 
-        destroyed = true;
         explosion.transform.position = transform.position;
         explosion.Emit(30);
         gameManager.AddKill(type, points, transform.position);

@@ -102,6 +102,10 @@ public class RunTests : Play
         Assert.Equal("30", Shown("Score"));
         Assert.Equal(30, Find<ParticleSystem>("ExplodeAsteroid").emitted);
         Assert.Equal(100f, asteroid.transform.position.z);
+
+        // Taken from the pool again, it falls to the next hit.
+        for (int i = 0; i < 50 && !asteroid.activeSelf; i++) PoolManager.Instance.Spawn('B', 'B');
+        Assert.True(asteroid.GetComponent<DestructibleObject>().HitTaken());
     }
 
     [Fact]
