@@ -51,7 +51,8 @@ public class EllipticalMovement : MonoBehaviour, NavigationInterface
         }
 
         float step = timeMultiplier * Time.deltaTime;
-        angle += (rightWay ? speed : -speed) * step;
+        // rightWay gives the direction; ItemFactory's speeds keep their sign too.
+        angle += (rightWay ? 1 : -1) * Mathf.Abs(speed) * step;
         radiusA -= gravity * step;
         radiusB -= gravity * step;
         z = Mathf.Max(0, z - step);

@@ -130,8 +130,12 @@ public class RunTests : Play
         // The bomb's turn comes on the fourth regular enemy, and mode 0 makes it a coin.
         for (int i = 0; i < 3; i++) items.SpawnItem(new SpawnInfo('R', 0, 0, 6, 1));
         Assert.Empty(Object.FindObjectsOfType<CollectableObject>());
-        items.SpawnItem(new SpawnInfo('R', 0, 0, 6, 1));
-        Assert.Equal("Coin", Object.FindObjectsOfType<CollectableObject>().Single().name);
+        items.SpawnItem(new SpawnInfo('R', 0, 90, 6, -1));
+        CollectableObject coin = Object.FindObjectsOfType<CollectableObject>().Single();
+        Assert.Equal("Coin", coin.name);
+        // It goes the way its obstacle went.
+        Engine.Frame();
+        Assert.True(coin.GetComponent<EllipticalMovement>().angle < 90);
 
         StartRun(1);
         items = Find<ItemFactory>("LevelManager");
