@@ -11,7 +11,7 @@ using Xunit;
 /// Drives the game as the start does: the example's scenes on the engine stand-in, from an empty
 /// player, signed out, with an empty save folder.
 /// </summary>
-public abstract class Play
+public abstract class Play : System.IDisposable
 {
     protected Play()
     {
@@ -93,5 +93,6 @@ public abstract class Play
         return obj;
     }
 
-    protected static void NoErrors() => Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
+    // No script threw along the way.
+    public void Dispose() => Assert.DoesNotContain(Engine.log, l => l.Contains("Exception"));
 }

@@ -33,7 +33,6 @@ public class RunTests : Play
         }
         Assert.True(launched > 24);
         Assert.Contains(Object.FindObjectsOfType<DestructibleObject>(), d => d.type == 'H');
-        NoErrors();
     }
 
     [Fact]
