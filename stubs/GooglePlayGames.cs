@@ -16,11 +16,11 @@ namespace GooglePlayGames
         // Stand-in only: a test's own call sets it to make sign-ins fail
         public static bool refuseSignIn;
 
-        PlayGamesClientConfiguration configuration;
         readonly Dictionary<string, long> scores = new Dictionary<string, long>();
         readonly Dictionary<string, double> achievements = new Dictionary<string, double>();
 
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance.configuration = configuration;
+        // With no server, there is nothing to configure
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) { }
         public static void Activate() => Social.Active = Instance;
 
         public ILocalUser localUser => this;
@@ -62,19 +62,10 @@ namespace GooglePlayGames.BasicApi
 {
     public class PlayGamesClientConfiguration
     {
-        public bool savedGames;
-
         public class Builder
         {
-            bool savedGames;
-
-            public Builder EnableSavedGames()
-            {
-                savedGames = true;
-                return this;
-            }
-
-            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { savedGames = savedGames };
+            public Builder EnableSavedGames() => this;
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
         }
     }
 }
