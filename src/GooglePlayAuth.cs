@@ -106,6 +106,9 @@ public class GooglePlayAuth : MonoBehaviour {
     {
         stateChanged = true;
         ((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
+        authPanel.SetActive(false);
+        connectPanel.SetActive(true);
+        statusIcon.CrossFadeColor(Color.red, 1f, true, true);
     }
 
    

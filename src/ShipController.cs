@@ -420,6 +420,7 @@ public class ShipController : MonoBehaviour
         ResetPower(false);
         // Overrides ResetPower, so a respawn always starts at one bullet.
         numShoots = 1;
+        gameManager.UpdateMultiplier((int)numShoots, false);
         transform.GetComponent<ShipNavigator>().Reset();
         dead = false;
 

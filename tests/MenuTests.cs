@@ -167,6 +167,8 @@ public class MenuTests : Play
 
         auth.OnSignIn();
         Assert.False(auth.Authenticated);
+        Assert.True(auth.connectPanel.activeSelf);
+        Assert.False(auth.authPanel.activeSelf);
         auth.OnSignIn();
         Assert.True(auth.Authenticated);
 

@@ -265,6 +265,7 @@ public class RunTests : Play
         Assert.Null(Ship);
         Engine.Run(1);
         Assert.NotNull(Ship);
+        Assert.Equal("x1", Shown("Multiplier"));
 
         Find<GameManager>("LevelManager").FinishGame();
         Assert.Equal(1, DataManager.instance.TotalNumShieldBlows());
