@@ -55,8 +55,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 10;
 
-        public static Camera main => Engine.objects.Where(g => g.activeInHierarchy)
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
 
         float Scale => Screen.height / (2 * orthographicSize);
 
