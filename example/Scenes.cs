@@ -141,6 +141,7 @@ public static class Scenes
         pools.coinPrefab = Prefab("Coin", 0.5f, typeof(CollectableObject), typeof(EllipticalMovement));
         pools.bombPrefab = Prefab("Bomb", 0.5f, typeof(CollectableObject), typeof(EllipticalMovement));
         pools.shieldPrefab = Prefab("Shield", 0.5f, typeof(CollectableObject), typeof(EllipticalMovement));
+        pools.extraPrefab = Prefab("Extra", 0.5f, typeof(CollectableObject), typeof(EllipticalMovement));
         pools.regularPrefab = Prefab("Regular", 0.9f, typeof(DestructibleObject), typeof(EnemyNavigator));
         pools.deflectorPrefab = Prefab("Deflector", 0.9f, typeof(DestructibleObject), typeof(EnemyNavigator));
         GameObject shielded = Prefab("Shielded", 0.9f, typeof(DestructibleObject), typeof(EnemyNavigator), typeof(EnemyController));

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Reads the wave file for the current mode (0 "classic", anything else "evolved") from
@@ -86,13 +87,13 @@ public class DataLoader : MonoBehaviour {
                     if (datos[0] == "B")
                     {
                         //Asteroids
-                        blocks[counterBlocks] = new SpawnInfo(datos[0][0], float.Parse(datos[1]), float.Parse(datos[2]), float.Parse(datos[3]), float.Parse(datos[4]));
+                        blocks[counterBlocks] = new SpawnInfo(datos[0][0], float.Parse(datos[1], CultureInfo.InvariantCulture), float.Parse(datos[2], CultureInfo.InvariantCulture), float.Parse(datos[3], CultureInfo.InvariantCulture), float.Parse(datos[4], CultureInfo.InvariantCulture));
                         counterBlocks++;
                     }else
                     {
                         //Enemies
                         Debug.Log("counter enemies : " + counterEnemies);
-                        enemies[counterEnemies] = new SpawnInfo(datos[0][0], float.Parse(datos[1]), float.Parse(datos[2]), float.Parse(datos[3]), float.Parse(datos[4]));
+                        enemies[counterEnemies] = new SpawnInfo(datos[0][0], float.Parse(datos[1], CultureInfo.InvariantCulture), float.Parse(datos[2], CultureInfo.InvariantCulture), float.Parse(datos[3], CultureInfo.InvariantCulture), float.Parse(datos[4], CultureInfo.InvariantCulture));
                         counterEnemies++;
                     }
                 }

@@ -59,7 +59,7 @@ public class DataManager : MonoBehaviour
             // The binder limits which types the formatter may create to those accepted by
             // SaveGameBinder.
             bf.Binder = new SaveGameBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/starLoopData.gd", FileMode.Open); // Abriendo el fichero
+            using FileStream file = File.Open(Application.persistentDataPath + "/starLoopData.gd", FileMode.Open); // Abriendo el fichero
             savedGame = (SaveGame)bf.Deserialize(file);
             Debug.Log("Data loaded :" + savedGame);
             file.Close();
@@ -135,7 +135,7 @@ public class DataManager : MonoBehaviour
     public string TopScore()
     {
         // Group format, e.g. 12345 prints as "12,345" with the current culture's separator.
-        return savedGame.topScore.ToString("##,#");
+        return savedGame.topScore.ToString("#,0");
     }
 
 

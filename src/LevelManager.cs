@@ -116,9 +116,8 @@ public class LevelManager : MonoBehaviour {
 			}
 		}
 
-		// GetKey stays true while the key is held, so this branch runs every frame the key is
-		// down.
-		if (Input.GetKey (KeyCode.Home)) {
+		// GetKeyDown is true only in the frame the key goes down, so holding it acts once.
+		if (Input.GetKeyDown (KeyCode.Home)) {
 			if (playing) {
 				OpenModalMenu ();
 			} else {
@@ -148,7 +147,7 @@ public class LevelManager : MonoBehaviour {
 			}
 		}
 
-		if (Input.GetKey (KeyCode.Menu)) {
+		if (Input.GetKeyDown (KeyCode.Menu)) {
 			if(playing) {
 				if (!paused) {
 					OpenModalMenu ();

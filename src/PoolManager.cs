@@ -114,9 +114,7 @@ public class PoolManager : MonoBehaviour
 
 		for (int i = 0; i < MAX_EXTRAS; i++)
         {
-            // The extras pool is built from shieldPrefab too; only the name "Extra" tells it apart
-            // from the shields.
-            GameObject go = Instantiate(shieldPrefab, startingPoint, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(extraPrefab, startingPoint, Quaternion.identity) as GameObject;
             go.transform.eulerAngles = new Vector3(90f, 0f, 0f);
             go.name = "Extra";
 			go.transform.parent = transform;

@@ -2,10 +2,11 @@ using UnityEngine;
 
 [RequireComponent(typeof(TextMesh))]
 public class RisingText : MonoBehaviour {
-	private Vector3 crds_delta;
+	// Defaults until Setup, which runs before Start
+	private Vector3 crds_delta = new Vector3(0, 1.0f, 0);
 	private float alpha;
 
-	private float life_loss;
+	private float life_loss = 0.5f;
 
 	private Camera cam;
 	
@@ -28,10 +29,6 @@ public class RisingText : MonoBehaviour {
 		alpha = 1.0f;
 
 		cam = Camera.main;
-		
-		crds_delta = new Vector3(0, 1.0f, 0);
-
-		life_loss = 0.5f;
 	}
 	
 	public void Setup(string message, float duration, float rise_speed, int color_def) {

@@ -29,6 +29,7 @@ public class ShipBullet : MonoBehaviour
         transform.position = position;      //Set my start position
         Velocity = velocity;                //Set my velocity
         Lifetime = life;                    //Set my lifetime
+        CancelInvoke("Dismiss");            //A dismissal left from my last use is not for me
 
         ChangeType(layer);
         gameObject.SetActive(true);         //Turn on if I was off

@@ -44,7 +44,7 @@ public class ShipController : MonoBehaviour
     /// The shield object is enabled only by ShieldUp, and each pickup adds shieldMaxTime seconds on
     /// top of what is left.
     /// </summary>
-    private float shieldTime = 30;
+    private float shieldTime = 0;
     private float shieldMaxTime = 10;
 
     private GameObject shield;
@@ -346,11 +346,12 @@ public class ShipController : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-polls every second until the cooldown has run out, then raises numShoots by one (0 to 1
-    /// after interference).
+    /// While interference lasts, re-polls every second until the cooldown has run out, then raises
+    /// numShoots by one (0 to 1).
     /// </summary>
     public void InterferenceOut()
     {
+        if (!interferenced) return;
         if (cooldownTime <= 0)
         {
             interferenced = false;

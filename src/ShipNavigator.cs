@@ -75,6 +75,7 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
         radiusA = initialRA;
         radiusB = initialRB;
         rightWay = initialRW;
+        radiusChange = 0;
     }
 
     public void SpeedUp()
@@ -146,9 +147,9 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
 
         // Move Player
         float xx = center.transform.position.x + Mathf.Cos(angle) * radiusA;
-        float yy = center.transform.position.x + Mathf.Sin(angle) * radiusB;
+        float yy = center.transform.position.y + Mathf.Sin(angle) * radiusB;
 
-        transform.position = center.transform.position + new Vector3(xx, yy, 0);
+        transform.position = new Vector3(xx, yy, 0);
        
         Turning();
         Rolling();
@@ -188,12 +189,14 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
                     radiusB += change;
                 } else
                 {
+                    radiusA += radiusChange;
+                    radiusB += radiusChange;
                     radiusChange = 0;
                 }
             }
             else
             {
-                if(radiusChange < change)
+                if(radiusChange < -change)
                 {
                     radiusChange += change;
                     radiusA -= change;
@@ -201,6 +204,8 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
                 }
                 else
                 {
+                    radiusA += radiusChange;
+                    radiusB += radiusChange;
                     radiusChange = 0;
                 }
             }

@@ -145,6 +145,7 @@ namespace UnityEngine
 
         // Scaled time; it fires on an inactive object too
         public void Invoke(string methodName, float time) => invokes.Add(new Timer { method = methodName, time = time });
+        public void CancelInvoke(string methodName) => invokes.RemoveAll(t => t.method == methodName);
 
         public void StartCoroutine(IEnumerator routine)
         {

@@ -122,22 +122,30 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
         static bool down, up;
         public static Vector3 mousePosition;
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKey(KeyCode key) => held.ContainsKey(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(string name) => Enum.TryParse(name, true, out KeyCode key) && keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => down;
         public static bool GetMouseButtonUp(int button) => up;
 
-        public static void PressKey(KeyCode key) => keys.Add(key);
+        // Down in the next frame and held for that many frames
+        public static void PressKey(KeyCode key, int frames = 1)
+        {
+            keys.Add(key);
+            held[key] = frames;
+        }
         public static void Press(Vector3 point) { mousePosition = point; down = true; }
         public static void Release(Vector3 point) { mousePosition = point; up = true; }
 
         internal static void Clear()
         {
             keys.Clear();
+            foreach (KeyCode key in new List<KeyCode>(held.Keys))
+                if (--held[key] == 0) held.Remove(key);
             down = up = false;
         }
     }

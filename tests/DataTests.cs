@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -62,8 +63,15 @@ public class DataTests : Play
     {
         Load(1);
         DataManager.instance.NewMode(1);
-        Load(6);
+        // On a device that writes decimals with a comma, the file's dots read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try { Load(6); }
+        finally { CultureInfo.CurrentCulture = culture; }
         DataLoader loader = Find<DataLoader>("LevelManager");
+        Assert.Equal(1.5f, loader.getBlocks()[0].ratio);
         Assert.Equal(24, loader.getBlocks().Length);
         Assert.All(loader.getBlocks(), b => Assert.Equal('B', b.type));
         Assert.Equal("R10 H6 D4", string.Join(" ", loader.getEnemies().GroupBy(e => e.type).Select(g => g.Key + "" + g.Count())));

@@ -40,7 +40,8 @@ public class PlayerTests : Play
         Engine.Broadcast("OnApplicationFocus", false);
         Engine.Frame();
         Assert.Equal(0, Time.timeScale);
-        Input.PressKey(KeyCode.Menu);
+        // Held for two frames, Menu resumes once.
+        Input.PressKey(KeyCode.Menu, 2);
         Engine.Run(0.1f);
         Assert.Equal(1, Time.timeScale);
         Input.PressKey(KeyCode.Home);
@@ -105,9 +106,10 @@ public class PlayerTests : Play
         RisingText rising = Object.FindObjectsOfType<RisingText>().Single();
         Assert.Equal("+30", rising.GetComponent<TextMesh>().text);
         float y = rising.transform.position.y;
-        Engine.Run(1);
+        Engine.Run(0.5f);
         Assert.True(rising.transform.position.y > y);
-        Engine.Run(1.5f);
+        // It fades over the second that GameManager gives it.
+        Engine.Run(0.6f);
         Assert.False(rising);
 
         OnShip('B', 'B');

@@ -49,6 +49,19 @@ public class RunTests : Play
         Swipe(-200, 0);
         Assert.False(nav.rightWay);
         Assert.Equal(3, Find<AudioSource>("LevelManager").oneShots.Count(c => c.name == "rolling"));
+
+        // The ship goes round the centre wherever it stands.
+        Vector3 center = new Vector3(1, 2, 0);
+        GameObject.Find("Center").transform.position = center;
+        Engine.Frame();
+        Vector3 p = Ship.transform.position - center;
+        Assert.Equal(1, p.x * p.x / (nav.radiusA * nav.radiusA) + p.y * p.y / (nav.radiusB * nav.radiusB), 3);
+
+        // A life lost mid-change comes back on the starting rail.
+        Swipe(0, 200);
+        OnShip('B', 'B');
+        Engine.Run(2);
+        Assert.Equal(5.5f, nav.radiusA);
     }
 
     [Fact]
@@ -71,6 +84,17 @@ public class RunTests : Play
         Engine.Run(10);
         Assert.Empty(Object.FindObjectsOfType<ShipBullet>());
         Assert.Equal(100, Find<ShipBulletManager>("ShipBulletManager").Bullets.Count);
+
+        // A shot stopped twice goes back once, and its next use flies on.
+        Vector3 away = new Vector3(0, 0, 50);
+        ShipBulletManager.Instance.Spawn(null, away, Vector3.zero, 5, 8);
+        ShipBulletManager.Instance.Spawn(null, away, Vector3.zero, 5, 12);
+        Engine.Run(0.2f);
+        ShipBulletManager.Instance.Spawn(null, away, Vector3.zero, 5, 12);
+        Engine.Run(0.4f);
+        ShipBulletManager.Instance.Spawn(null, Vector3.forward * 80, Vector3.zero, 5, 8);
+        Engine.Run(0.3f);
+        Assert.Equal(80, Object.FindObjectsOfType<ShipBullet>().Single().transform.position.z);
     }
 
     [Fact]
@@ -260,11 +284,16 @@ public class RunTests : Play
         Assert.Equal("Lifes 3", Shown("Lifes"));
         Assert.False(Ship.transform.FindChild("Shield").gameObject.activeSelf);
 
+        // Struck soon after a volley, it comes back at one shot and stays there.
+        Tap(Vector3.zero);
+        Engine.Run(0.1f);
         OnShip('B', 'B');
         Assert.Equal("Lifes 2", Shown("Lifes"));
         Assert.Null(Ship);
         Engine.Run(1);
         Assert.NotNull(Ship);
+        Assert.Equal("x1", Shown("Multiplier"));
+        Engine.Run(1.5f);
         Assert.Equal("x1", Shown("Multiplier"));
 
         Find<GameManager>("LevelManager").FinishGame();
