@@ -398,6 +398,8 @@ public class ShipController : MonoBehaviour
         dead = true;
 
         ShieldDown();
+        // Death ends a jam at once, so no InterferenceOut outlives the respawn.
+        cooldownTime = 0;
         InterferenceOut();
 
         soundManager.DeadSound();

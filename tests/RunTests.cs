@@ -296,6 +296,14 @@ public class RunTests : Play
         Engine.Run(1.5f);
         Assert.Equal("x1", Shown("Multiplier"));
 
+        // Struck while jammed, it comes back unjammed at one shot.
+        ShipBulletManager.Instance.Spawn(null, Ship.transform.position, Vector3.zero, 1, 12);
+        Engine.Frame();
+        OnShip('B', 'B');
+        Engine.Run(4);
+        Assert.False(Ship.transform.FindChild("Interference").gameObject.activeSelf);
+        Assert.Equal("x1", Shown("Multiplier"));
+
         Find<GameManager>("LevelManager").FinishGame();
         Assert.Equal(1, DataManager.instance.TotalNumShieldBlows());
     }
