@@ -80,17 +80,17 @@ public class ShipBullet : MonoBehaviour
     void OnTriggerEnter(Collider col)
     {
         //Player collision
-        if (!friendFire && col.GetComponent<Collider>().gameObject.layer == 9)
+        if (!friendFire && col.gameObject.layer == 9)
         {
-            ShipController targetController = col.GetComponent<Collider>().gameObject.GetComponentInParent<ShipController>();
+            ShipController targetController = col.gameObject.GetComponentInParent<ShipController>();
             targetController.IonShootTaken();
 
             Stop();
         }
         //Bullet Hit to Enemy/Block
-        else if (col.GetComponent<Collider>().gameObject.layer == 11)
+        else if (col.gameObject.layer == 11)
         {
-			DestructibleObject entity = col.GetComponent<Collider>().gameObject.GetComponentInParent<DestructibleObject> ();
+			DestructibleObject entity = col.gameObject.GetComponentInParent<DestructibleObject> ();
             if (entity != null)
             {
                 bool killed = entity.HitTaken();
@@ -103,7 +103,7 @@ public class ShipBullet : MonoBehaviour
             Stop();
         }
         // Fire colisions 
-        else if ((friendFire && col.GetComponent<Collider>().gameObject.layer == 12) || (!friendFire && col.GetComponent<Collider>().gameObject.layer == 8))
+        else if ((friendFire && col.gameObject.layer == 12) || (!friendFire && col.gameObject.layer == 8))
 		{
 			Debug.Log("Collision player projectile with enemy projectile");
 			gameManager.IncNumFireVsFire();

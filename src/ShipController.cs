@@ -463,12 +463,12 @@ public class ShipController : MonoBehaviour
     private void OnTriggerEnter(Collider col)
     {
 
-        Debug.Log("Collider player :" + col.GetComponent<Collider>().transform.parent.transform.name + " layer : "+ col.GetComponent<Collider>().gameObject.layer);
+        Debug.Log("Collider player :" + col.transform.parent.name + " layer : "+ col.gameObject.layer);
 
         // If a treasure is obtained
-        if (col.GetComponent<Collider>().gameObject.layer == 10) // Huge hack
+        if (col.gameObject.layer == 10) // Huge hack
         {
-            CollectableObject co = col.GetComponent<Collider>().gameObject.GetComponentInParent<CollectableObject>();
+            CollectableObject co = col.gameObject.GetComponentInParent<CollectableObject>();
             if (co != null)
             {
                 
@@ -488,10 +488,10 @@ public class ShipController : MonoBehaviour
                 }
                 co.HitTaken();
             }
-        } else if (col.GetComponent<Collider>().gameObject.layer == 11)
+        } else if (col.gameObject.layer == 11)
         {
             // Obstacle touched
-            DestructibleObject ob = col.GetComponent<Collider>().gameObject.GetComponentInParent<DestructibleObject>();
+            DestructibleObject ob = col.gameObject.GetComponentInParent<DestructibleObject>();
             if (ob != null)
             {
                 bool killed = ob.HitTaken();
