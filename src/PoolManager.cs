@@ -73,7 +73,7 @@ public class PoolManager : MonoBehaviour
 			GameObject go = Instantiate(blockPrefab, startingPoint, Quaternion.identity) as GameObject;
 			go.transform.parent = transform;
 			go.layer = 11;
-			go.gameObject.SetActive (false);
+			go.SetActive (false);
 			blocks.Add(go);
 			// The first argument must match the character Spawn uses for this pool, and ShipBullet
 			// checks type 'B' to leave asteroids out of the enemy count.
@@ -86,7 +86,7 @@ public class PoolManager : MonoBehaviour
 			go.name = "Coin";
 			go.transform.parent = transform;
 			go.layer = 10;
-			go.gameObject.SetActive (false);
+			go.SetActive (false);
 			coins.Add(go);
 		}
 
@@ -97,7 +97,7 @@ public class PoolManager : MonoBehaviour
 			go.name = "Bomb";
 			go.transform.parent = transform;
             go.layer = 10;
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
             bombs.Add(go);
         }
 
@@ -108,7 +108,7 @@ public class PoolManager : MonoBehaviour
 			go.name = "Shield";
 			go.transform.parent = transform;
 			go.layer = 10;
-			go.gameObject.SetActive (false);
+			go.SetActive (false);
 			shields.Add(go);
 		}
 
@@ -119,7 +119,7 @@ public class PoolManager : MonoBehaviour
             go.name = "Extra";
 			go.transform.parent = transform;
             go.layer = 10;
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
             extras.Add(go);
         }
 
@@ -128,7 +128,7 @@ public class PoolManager : MonoBehaviour
 			GameObject go = Instantiate(regularPrefab, startingPoint, Quaternion.identity) as GameObject;
 			go.transform.parent = transform;
 			go.layer = 11;
-			go.gameObject.SetActive (false);
+			go.SetActive (false);
 			regulars.Add(go);
 			go.GetComponent <DestructibleObject>().Configure('R', epsEnemies, 40);
 		}
@@ -138,7 +138,7 @@ public class PoolManager : MonoBehaviour
 			GameObject go = Instantiate(shieldedPrefab, startingPoint, Quaternion.identity) as GameObject;
 			go.transform.parent = transform;
 			go.layer = 11;
-			go.gameObject.SetActive (false);
+			go.SetActive (false);
 			shieldeds.Add(go);
 			go.GetComponent <DestructibleObject>().Configure('H', epsEnemies, 50);
 		}
@@ -148,7 +148,7 @@ public class PoolManager : MonoBehaviour
             GameObject go = Instantiate(deflectorPrefab, startingPoint, Quaternion.identity) as GameObject;
             go.transform.parent = transform;
             go.layer = 11;
-            go.gameObject.SetActive(false);
+            go.SetActive(false);
             deflectors.Add(go);
             go.GetComponent<DestructibleObject>().Configure('D', epsEnemies, 60);
         }
@@ -179,7 +179,7 @@ public class PoolManager : MonoBehaviour
         {
             case 'B':
                 // The scan is linear on every call, which costs up to 50 checks for asteroids.
-                obj = blocks.FirstOrDefault(bl => !bl.gameObject.activeSelf);
+                obj = blocks.FirstOrDefault(bl => !bl.activeSelf);
 				if (obj == null)
 					return null;
                 Movement = obj.transform.GetComponent<EllipticalMovement>();
@@ -196,7 +196,7 @@ public class PoolManager : MonoBehaviour
 				switch(subtype)
 				{
 					case 'C':
-						obj = coins.FirstOrDefault (i => !i.gameObject.activeSelf);
+						obj = coins.FirstOrDefault (i => !i.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<CollectableObject> ().Init ();
@@ -213,7 +213,7 @@ public class PoolManager : MonoBehaviour
 						Movement.initialZ = 100f;
 						break;
 					case 'B':
-						obj = bombs.FirstOrDefault (i => !i.gameObject.activeSelf);
+						obj = bombs.FirstOrDefault (i => !i.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<CollectableObject> ().Init ();
@@ -228,7 +228,7 @@ public class PoolManager : MonoBehaviour
 						Movement.initialZ = 100f;
 						break;
 					case 'S':
-						obj = shields.FirstOrDefault (i => !i.gameObject.activeSelf);
+						obj = shields.FirstOrDefault (i => !i.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<CollectableObject> ().Init ();
@@ -243,7 +243,7 @@ public class PoolManager : MonoBehaviour
 						Movement.initialZ = 100f;
 						break;
 					case 'E':
-						obj = extras.FirstOrDefault (i => !i.gameObject.activeSelf);
+						obj = extras.FirstOrDefault (i => !i.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<CollectableObject> ().Init ();
@@ -263,7 +263,7 @@ public class PoolManager : MonoBehaviour
 				switch (subtype)
 				{
 					case 'R':
-						obj = regulars.FirstOrDefault (e => !e.gameObject.activeSelf);
+						obj = regulars.FirstOrDefault (e => !e.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<DestructibleObject>().Init();
@@ -279,7 +279,7 @@ public class PoolManager : MonoBehaviour
 						EnemyMovement.initialZ = 100f;
 						break;
 					case 'H':
-						obj = shieldeds.FirstOrDefault (e => !e.gameObject.activeSelf);
+						obj = shieldeds.FirstOrDefault (e => !e.activeSelf);
 						if (obj == null)
 							return null;
 						obj.GetComponent<DestructibleObject>().Init();
@@ -298,7 +298,7 @@ public class PoolManager : MonoBehaviour
 						EnemyMovement.initialZ = 100f;
 						break;
                     case 'D':
-                        obj = deflectors.FirstOrDefault(e => !e.gameObject.activeSelf);
+                        obj = deflectors.FirstOrDefault(e => !e.activeSelf);
                         if (obj == null)
                             return null;
                         obj.GetComponent<DestructibleObject>().Init();

@@ -332,7 +332,7 @@ public class ShipController : MonoBehaviour
 
     public void InterferenceIn()
     {
-        interference.gameObject.SetActive(true);
+        interference.SetActive(true);
         interferenced = true;
 
         // Adds two seconds to the cooldown, and numShoots 0 also blocks TryToShoot.
@@ -355,7 +355,7 @@ public class ShipController : MonoBehaviour
         if (cooldownTime <= 0)
         {
             interferenced = false;
-            interference.gameObject.SetActive(false);
+            interference.SetActive(false);
             numShoots++;
             gameManager.UpdateMultiplier((int)numShoots, true);
             soundManager.PowerUpSound();
@@ -372,7 +372,7 @@ public class ShipController : MonoBehaviour
         gameManager.UpdateShieldsUp();
         if (!shielded)
         {
-            shield.gameObject.SetActive(true);
+            shield.SetActive(true);
             shield.GetComponentInChildren<Collider>().enabled = true;
             shielded = true;
         }
@@ -389,7 +389,7 @@ public class ShipController : MonoBehaviour
             }
             shielded = false;
             shield.GetComponentInChildren<Collider>().enabled = false;
-            shield.gameObject.SetActive(false);
+            shield.SetActive(false);
         }
     }
 

@@ -40,7 +40,7 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
     {
         if (center == null)
         {
-            center = GameObject.Find("Center").gameObject;
+            center = GameObject.Find("Center");
         }
         tutorialManager = GameObject.Find("LevelManager").GetComponent<TutorialManager>();
         soundManager = GameObject.Find("LevelManager").GetComponent<FxManager>();
