@@ -97,7 +97,6 @@ public class ItemFactory : MonoBehaviour {
 	}
 
 	private GameObject CreateItem(char type1, int prob1, char type2, int prob2, char type3, int prob3) {
-		GameObject item = null;
 		char type = 'C';
 
 		int mode = 0;
@@ -117,8 +116,7 @@ public class ItemFactory : MonoBehaviour {
 			else if (dice <= prob2) { type = type2; }
 		}
 
-		item = PoolManager.Instance.Spawn ('I', type);
-		return item;
+		return PoolManager.Instance.Spawn ('I', type);
 	}
 
 	private void AllocateItem(GameObject item, float angle, float ratio, float speed) {

@@ -35,7 +35,7 @@ public class ShipBulletManager:MonoBehaviour
         for (int i = 0; i < MAX_BULLETS; i++)
         {
             //Create a bullet, set it's parent, set it to be inactive, and add it to the list
-            ShipBullet newBullet = ((GameObject)(Instantiate(BulletPrefab))).GetComponent<ShipBullet>();
+            ShipBullet newBullet = ((GameObject)Instantiate(BulletPrefab)).GetComponent<ShipBullet>();
             newBullet.transform.parent = transform;
             newBullet.gameObject.SetActive(false);
             Bullets.Add(newBullet);

@@ -161,7 +161,6 @@ public class ShipController : MonoBehaviour
     private void ExtraPower()
     {
         nav.speed = 1.2f;
-        nav.speed = 1.2f;
         bulletCooldown = 0.25f;
         
         shootsMax = 4;

@@ -163,8 +163,7 @@ public class ShipNavigator : MonoBehaviour, NavigationInterface
         // this in Update.
         Vector3 dir = transform.position - prevPos;
         dir.z = 0.0F;
-        Quaternion rot = Quaternion.LookRotation(dir);
-        transform.rotation = rot;
+        transform.rotation = Quaternion.LookRotation(dir);
     }
 
     private void Rolling()
