@@ -134,7 +134,7 @@ public class GameManager : MonoBehaviour
         lifesText.text = "Lifes " + lifes;
     }
 
-    public void NofityDead(int lifes)
+    public void NotifyDead(int lifes)
     {
         died = true;
         InitLifes(lifes);

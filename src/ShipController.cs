@@ -58,7 +58,7 @@ public class ShipController : MonoBehaviour
     ShipNavigator nav;
 
     private ParticleSystem explodeParticleSystem;
-    private ParticleSystem explodeParticleSystem2;
+    private ParticleSystem explodeShieldParticleSystem;
     private Text gameOver;
 
     MusicPlayer musicPlayer;
@@ -70,7 +70,7 @@ public class ShipController : MonoBehaviour
     {
         nav = transform.GetComponent<ShipNavigator>();
         explodeParticleSystem = GameObject.Find("ExplodePlayer").GetComponent<ParticleSystem>();
-        explodeParticleSystem2 = GameObject.Find("ExplodeShield").GetComponent<ParticleSystem>();
+        explodeShieldParticleSystem = GameObject.Find("ExplodeShield").GetComponent<ParticleSystem>();
 
         soundManager = GameObject.Find("LevelManager").GetComponent<FxManager>();
         musicPlayer = GameObject.Find("MusicPlayer").GetComponent<MusicPlayer>();
@@ -303,9 +303,9 @@ public class ShipController : MonoBehaviour
             {
                 // Each bullet spawns one unit out from the ship along its own direction.
                 Vector3 pos = new Vector3(transform.position.x + dir.normalized.x, transform.position.y + dir.normalized.y, 0);
-                Vector3 spdd = new Vector3(dir.normalized.x * shootMultSpeed, dir.normalized.y * shootMultSpeed, 0);
+                Vector3 velocity = new Vector3(dir.normalized.x * shootMultSpeed, dir.normalized.y * shootMultSpeed, 0);
 
-                ShipBulletManager.Instance.Spawn(this, pos, spdd, 10, 8);
+                ShipBulletManager.Instance.Spawn(this, pos, velocity, 10, 8);
             }
             soundManager.LaserSound();
 
@@ -381,10 +381,10 @@ public class ShipController : MonoBehaviour
     {
         if (shielded)
         {
-            if (explodeParticleSystem2 != null)
+            if (explodeShieldParticleSystem != null)
             {
-                explodeParticleSystem2.transform.position = transform.position;
-                explodeParticleSystem2.Emit(50);
+                explodeShieldParticleSystem.transform.position = transform.position;
+                explodeShieldParticleSystem.Emit(50);
             }
             shielded = false;
             shield.GetComponentInChildren<Collider>().enabled = false;
@@ -408,7 +408,7 @@ public class ShipController : MonoBehaviour
 
         Debug.Log("Die!!" + numLifes);
         numLifes--;
-        gameManager.NofityDead(numLifes);
+        gameManager.NotifyDead(numLifes);
 
         Debug.Log("GameOver?" + numLifes);
         // On the last life, the game-over text shows after 2.5 s. Otherwise the ship respawns
