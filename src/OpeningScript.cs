@@ -24,7 +24,7 @@ public class OpeningScript : MonoBehaviour
 
         state = 1;
         GameObject logo = GameObject.Find("ValrivelGames");
-        logo.transform.localScale = new Vector3(0.0f, 0.0f, 0.0f);
+        logo.transform.localScale = Vector3.zero;
         SpriteRenderer renderer = logo.GetComponent<SpriteRenderer>();
         renderer.enabled = true;
         // Grows by 0.01 per step from zero, so about 45 steps of at least 10 ms each, roughly half

@@ -423,7 +423,7 @@ public class ShipController : MonoBehaviour
         // Overrides ResetPower, so a respawn always starts at one bullet.
         numShoots = 1;
         gameManager.UpdateMultiplier((int)numShoots, false);
-        transform.GetComponent<ShipNavigator>().Reset();
+        nav.Reset();
         dead = false;
 
         // HitTaken deactivated the object before Die, so it is reactivated here.
